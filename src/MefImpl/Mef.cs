@@ -177,9 +177,10 @@ namespace InstallerAPI.MefImpl
 
         /// <summary>
         /// Walks the entry assembly, then this library's assembly, then the executing assembly. The
-        /// shared lists keep each folder and each assembly name from being added twice. For
-        /// example, an entry executable in the same folder as this library yields one
-        /// DirectoryCatalog and two AssemblyCatalogs.
+        /// shared lists keep each folder and each assembly, by name or by file, from being added
+        /// twice. For example, an entry executable in the same folder as this library yields one
+        /// DirectoryCatalog, which holds this library's DLL, and one AssemblyCatalog for the
+        /// executable.
         /// </summary>
         private static IEnumerable<ComposablePartCatalog> GetDefaultCatalogs()
         {
@@ -222,12 +223,17 @@ namespace InstallerAPI.MefImpl
                 if (!string.IsNullOrWhiteSpace(assemblyDirectory) && !directories.Contains(assemblyDirectory))
                 {
                     directories.Add(assemblyDirectory);
-                    yield return new DirectoryCatalog(assemblyDirectory);
+                    var directoryCatalog = new DirectoryCatalog(assemblyDirectory);
+                    foreach (var file in directoryCatalog.LoadedFiles)
+                    {
+                        assemblyList.Add(file);
+                    }
+                    yield return directoryCatalog;
                 }
 
-                // Deduplicated by full display name, so the same assembly reached twice adds one
-                // catalog.
-                if (!assemblyList.Contains(assembly.FullName))
+                // Deduplicated by full display name and by the files that the directory catalogs
+                // hold, so the same assembly reached twice adds one catalog.
+                if (!assemblyList.Contains(assembly.FullName) && !assemblyList.Contains(assembly.Location))
                 {
                     assemblyList.Add(assembly.FullName);
                     yield return new AssemblyCatalog(assembly);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
 using InstallerAPI.Common;
@@ -18,6 +19,14 @@ namespace InstallerAPI.Tests
     [CollectionDefinition(nameof(MefTests), DisableParallelization = true)]
     public class MefTests
     {
+        /// <summary>
+        ///     An export of the program's own assembly, which also sits in the program's folder
+        /// </summary>
+        [Export]
+        public sealed class EntryService
+        {
+        }
+
         private static string Run(SeverityLevel level, Action action)
         {
             var previous = Console.Out;
@@ -40,6 +49,7 @@ namespace InstallerAPI.Tests
         {
             Assert.IsType<ConsoleEngine>(Mef.GetService<IEngineWrapper>());
             Assert.Equal("Example Product", Mef.GetService<IProductInfo>().Name);
+            Assert.IsType<EntryService>(Mef.GetService<EntryService>());
         }
 
         [Fact]
