@@ -100,8 +100,14 @@ namespace InstallerAPI
                     // The file is reopened for every line, so no handle stays open between writes
                     // and the file can be read while logging goes on.
                     var tfl = new TextFileLog(Path.Combine(_logPath, _fileName));
-                    tfl.WriteLine(msg);
-                    tfl.Close();
+                    try
+                    {
+                        tfl.WriteLine(msg);
+                    }
+                    finally
+                    {
+                        tfl.Close();
+                    }
                 }
             }
         }
@@ -113,8 +119,14 @@ namespace InstallerAPI
                 if (_logPath.IsNotNullOrWhiteSpace())
                 {
                     var tfl = new TextFileLog(Path.Combine(_logPath, _fileName));
-                    tfl.WriteWithoutDataLine(msg);
-                    tfl.Close();
+                    try
+                    {
+                        tfl.WriteWithoutDataLine(msg);
+                    }
+                    finally
+                    {
+                        tfl.Close();
+                    }
                 }
             }
         }
