@@ -28,7 +28,7 @@ namespace InstallerAPI.MefImpl
         /// </summary>
         protected void Initialize()
         {
-            AttributedModelServices.ComposeParts(Mef.GetDefaultContainer(Engine), this);
+            Mef.GetDefaultContainer(Engine).SatisfyImportsOnce(this);
         }
     }
 }
