@@ -41,9 +41,9 @@ namespace InstallerAPI.MefImpl
         {
             // When T is the engine wrapper itself, the lookup runs with a null engine, which also
             // ends the recursion; any failures in that lookup are reported without an engine.
-            var instance = typeof(IEngineWrapper).IsAssignableFrom(typeof(T)) ? null : GetService<IEngineWrapper>();
+            var engine = typeof(IEngineWrapper).IsAssignableFrom(typeof(T)) ? null : GetService<IEngineWrapper>();
 
-            return ExtractFromCompositionContainer<T>(instance);
+            return ExtractFromCompositionContainer<T>(engine);
         }
 
         /// <summary>
@@ -187,20 +187,20 @@ namespace InstallerAPI.MefImpl
             ICollection<string> assemblyList = new List<string>();
             ICollection<string> directories = new List<string>();
 
-            var assembly = GetAssemblySpecificCatalogs(Assembly.GetEntryAssembly(), directories, assemblyList);
-            foreach (var vr in assembly)
+            var catalogs = GetAssemblySpecificCatalogs(Assembly.GetEntryAssembly(), directories, assemblyList);
+            foreach (var catalog in catalogs)
             {
-                yield return vr;
+                yield return catalog;
             }
-            assembly = GetAssemblySpecificCatalogs(Assembly.GetAssembly(typeof(BaseExtension)), directories, assemblyList);
-            foreach (var vr in assembly)
+            catalogs = GetAssemblySpecificCatalogs(Assembly.GetAssembly(typeof(BaseExtension)), directories, assemblyList);
+            foreach (var catalog in catalogs)
             {
-                yield return vr;
+                yield return catalog;
             }
-            assembly = GetAssemblySpecificCatalogs(Assembly.GetExecutingAssembly(), directories, assemblyList);
-            foreach (var vr in assembly)
+            catalogs = GetAssemblySpecificCatalogs(Assembly.GetExecutingAssembly(), directories, assemblyList);
+            foreach (var catalog in catalogs)
             {
-                yield return vr;
+                yield return catalog;
             }
 
             // The application-base catalog is used only when no assembly gave a usable folder, for
