@@ -6,12 +6,13 @@
  */
 using System;
 using InstallerAPI.Enumeration;
+using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 
 namespace InstallerAPI.Extensions
 {
     public static class ChosenPathExtensions
     {
-        public static ChosenPath? CalculateChosenPath(this Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RelatedOperation operation, ChosenPath chosenPath, InitialPath initialPath, InstallationState state)
+        public static ChosenPath? CalculateChosenPath(this RelatedOperation operation, ChosenPath chosenPath, InitialPath initialPath, InstallationState state)
         {
             // Already present, started as an install and chose install again: returns null, so no
             // action is taken.
@@ -22,19 +23,19 @@ namespace InstallerAPI.Extensions
 
             switch (operation)
             {
-                case Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RelatedOperation.None:
-                case Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RelatedOperation.Install:
+                case RelatedOperation.None:
+                case RelatedOperation.Install:
                     // Example: operation Install, state not present, user chose Edit gives
                     // Install; the same call with DetectedPresent gives Edit.
                     return state == InstallationState.DetectedPresent ? chosenPath : ChosenPath.Install;
 
-                case Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RelatedOperation.MinorUpdate:
-                case Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RelatedOperation.MajorUpgrade:
+                case RelatedOperation.MinorUpdate:
+                case RelatedOperation.MajorUpgrade:
                     // Updates keep the user's choice only when the product is detected as present;
                     // otherwise the path becomes Upgrade.
                     return state == InstallationState.DetectedPresent ? chosenPath : ChosenPath.Upgrade;
 
-                case Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RelatedOperation.Remove:
+                case RelatedOperation.Remove:
                     // For Remove, the user's choice is kept only when the session started in Edit;
                     // from any other start path it becomes Uninstall.
                     var effectiveChosenPath = initialPath == InitialPath.Edit
@@ -45,9 +46,9 @@ namespace InstallerAPI.Extensions
                     return state == InstallationState.DetectedPresent ? effectiveChosenPath : ChosenPath.Undefined;
 
                 // Downgrade and Repair ignore every other argument.
-                case Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RelatedOperation.Downgrade:
+                case RelatedOperation.Downgrade:
                     return ChosenPath.Edit;
-                case Microsoft.Tools.WindowsInstallerXml.Bootstrapper.RelatedOperation.Repair:
+                case RelatedOperation.Repair:
                     return ChosenPath.Repair;
                 default:
                     // Any operation value not listed here throws instead of returning a path.
