@@ -37,7 +37,7 @@ namespace InstallerAPI.MefImpl
         {
             // MEF sets an empty sequence, not null, when nothing matches, so an empty result is
             // cached and not looked up again.
-            if (!Equals(_importedInstances, null))
+            if (_importedInstances != null)
             {
                 return _importedInstances;
             }
